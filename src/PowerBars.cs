@@ -83,6 +83,11 @@ public class PowerBars : MonoBehaviour {
 
 	}
 
+	// Photon's callback when another player leaves the room: the last player left wins.
+	void OnPhotonPlayerDisconnected(){
+		LastPlayerWin();
+	}
+
 	public void LastPlayerWin(){
 		float LeftPlayer = PhotonNetwork.room.playerCount;
 		if (LeftPlayer == 1){
@@ -94,6 +99,8 @@ public class PowerBars : MonoBehaviour {
 	}
 
 	public void Lost(){
+		// The match is over: no second check or result while the window shows.
+		CancelInvoke("CheckIfWon"); enabled = false;
 		NGUITools.SetActive(WinLoseWindow , true);
 		NGUITools.SetActive(Stars , false);
 
@@ -186,10 +193,7 @@ public class PowerBars : MonoBehaviour {
 	}
 
 	public void Win(){
-
-
-
-
+		CancelInvoke("CheckIfWon"); enabled = false;
 		NGUITools.SetActive(WinLoseWindow , true);
 		NGUITools.SetActive(Stars , true);
 

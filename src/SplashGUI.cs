@@ -91,7 +91,7 @@ public class SplashGUI : MonoBehaviour {
 		}
 		public void CloseRateMeTab()
 		{
-
+			NGUITools.SetActive(RateMePopup, false);
 		}
 
 		public string MarketURL()
@@ -228,10 +228,6 @@ public class SplashGUI : MonoBehaviour {
 		}
 		public void MakeRoom()
 		{
-			// The button stays disabled until Photon reports that room creation succeeded or
-			// failed.
-			MakeRoomButton.GetComponent<UIButton>().isEnabled = false;
-		    MakeRoomButton.GetComponentInChildren<UILabel>().text = "loading";
 			// When not connected, this only starts a connection; the player has to press the
 			// button again to create the room.
 			if(!PhotonNetwork.connectedAndReady)
@@ -239,9 +235,13 @@ public class SplashGUI : MonoBehaviour {
 				StartMultiplayerProcess();
 			} else {
 				NGUITools.SetActive(RegisterPasswordArea, false);
-			// An empty name creates nothing, and the button stays disabled.
+			// An empty name creates nothing, and the button stays enabled.
 			if(NewRoomName.text != string.Empty)
 			{
+				// The button stays disabled until Photon reports that room creation succeeded or
+				// failed.
+				MakeRoomButton.GetComponent<UIButton>().isEnabled = false;
+				MakeRoomButton.GetComponentInChildren<UILabel>().text = "loading";
 				PhotonNetwork.CreateRoom(NewRoomName.text);
 				// The creator takes turn order 1. Players who join take the room's player count at
 				// the moment they join.

@@ -1,0 +1,11 @@
+/// <summary>Level 3: two cannons behind a rebar wall, with tri-bombs.</summary>
+public class AI3 : AIPlayer {
+
+    protected override void RunTimeline () {
+        if (RealTime == 1) { PlaceObject("RebarVert", "wall", -36f, -3.98f); }
+        else if (RealTime == 2) { PlaceObject("Cannon", "cannon1", -30f, -4.98f); }
+        else if (RealTime == 3) { PlaceObject("Cannon", "cannon2", -25f, -4.98f); }
+        else if (RealTime == 4) { PlaceObject("powerplant", "powerplant", 20f, -4.98f); }
+        else if (RealTime > 4 && RealTime % 5 == 0) { ShootCannon("cannon1", "TriBomb"); ShootCannon("cannon2", "BulletBasic"); }
+    }
+}
