@@ -101,7 +101,7 @@ public static class Scenes
         var password = Make("PasswordLogin", notLogged);
         Label("LogPassword", password);
         Button("LoginWithPassButton", password, "login");
-        Label("LogErrorMess", notLogged, "Wrong username or password");
+        Label("LogErrorMess", notLogged, "Wrong username or password").SetActive(false);
         var logged = Make("LoggedInTab", multi);
         Label("LoggedUsername", logged);
         var create = Make("CreateMatchTab", logged);
@@ -217,6 +217,7 @@ public static class Scenes
         unlock.ItemButtons = Items.Select(i => Named(i.button)).ToArray();
 
         var text = Make("GameObjectText", root);
+        text.SetActive(false);
         Label("ObjectTitle", text);
         Label("ObjectDesc", text);
         master.TutorialOnTexture = new Sprite { name = "TutorialOnTexture" };
@@ -242,13 +243,13 @@ public static class Scenes
         var placing = Make("PlacementIconArea", root);
         Label("CostMoneyLabel", placing);
         Label("CostEnergyLabel", placing);
-        Button("ConfirmPlacementButton", root, "build");
-        Label("CannotPlaceHere", root, "Cannot place here");
+        Button("ConfirmPlacementButton", root, "build").SetActive(false);
+        Label("CannotPlaceHere", root, "Cannot place here").SetActive(false);
 
-        Wire(master, root, "MyCapitalTower", "SelectedGameObject", "GhostObject", "PlacementExactLocation");
         master.PlacementExactLocation = pointer.transform;
         master.GroundFloor = floor;
         master.InRoomChatObject = chat.gameObject;
+        Wire(master, root, "MyCapitalTower", "SelectedGameObject", "GhostObject");
         Wire(bars, root);
         Wire(pointer, root, "MyCapitalTower", "GhostObject", "ContactTransform");
         Wire(chat, root);

@@ -10,7 +10,8 @@ namespace UnityEngine
 {
     public class Object
     {
-        public string name;
+        string objectName;
+        public virtual string name { get { return objectName; } set { objectName = value; } }
         internal bool destroyed;
 
         public static bool operator ==(Object a, Object b)
@@ -158,6 +159,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject;
+        public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
