@@ -11,7 +11,7 @@ using System.Text.Json;
 
 public class LoginServer
 {
-    class User { public string username, password, email; public int trophy; }
+    class User { public string username, password, email; public int trophy = 0; }
 
     readonly Dictionary<string, User> users = new Dictionary<string, User>();
     readonly HttpListener listener = new HttpListener();
