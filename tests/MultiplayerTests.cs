@@ -1,0 +1,137 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MultiplayerTests
+{
+    static Game LoggedIn(string name = "alice")
+    {
+        var g = new Game();
+        PlayerPrefs.SetString("MyUserName", name);
+        PlayerPrefs.SetFloat("Registered", 1);
+        return g.Do("call \"UI Root\" OpenMultiplayer");
+    }
+
+    static Color Button(Game g) { return g.Get<UI2DSprite>("JoinGameButton").color; }
+
+    [Fact]
+    public void LobbyListsOpenRooms()
+    {
+        var g = LoggedIn().Do("as bob create one", "wait 3");
+        Assert.Equal("one", g.Text("RoomLabel"));
+        Assert.Equal("1", g.Text("AmountLabel"));
+        Assert.True(!g.Shown("NoRoomsLabel") && g.Shown("NewRoomNotification") && Button(g) == Color.green);
+        Assert.Equal("New Room Open", g["NewRoomNotification"].transform.GetChild(0).GetComponent<UILabel>().text);
+        // The same number of rooms leaves the rows as they are.
+        g.Do("as carol join one", "wait 3");
+        Assert.Equal("1", g.Text("AmountLabel"));
+        g.Do("as dave create two", "wait 3");
+        Assert.Equal("2 Rooms Open", g["NewRoomNotification"].transform.GetChild(0).GetComponent<UILabel>().text);
+        Assert.Equal(2, g["OpenGamesGRID"].transform.childCount);
+        g.Do("as bob leave", "as carol leave", "as dave leave", "wait 3");
+        Assert.True(g.Shown("NoRoomsLabel") && !g.Shown("NewRoomNotification") && Button(g) == Color.white);
+    }
+
+    [Fact]
+    public void MakeRoomCreatesOrGivesTheButtonBack()
+    {
+        var g = LoggedIn().Do("as bob create taken", "call \"UI Root\" MakeRoom");
+        Assert.True(g.Get<UIButton>("MakeRoomButton").isEnabled);
+        Assert.Null(PhotonNetwork.room);
+        g.Do("type NewRoomName taken", "call \"UI Root\" MakeRoom");
+        Assert.Contains("ERROR ON ROOM CREATION", g.Log.ToString());
+        Assert.True(g.Get<UIButton>("MakeRoomButton").isEnabled);
+        g.Do("type NewRoomName mine", "call \"UI Root\" MakeRoom");
+        Assert.True(g.Shown("InRoomTab"));
+        Assert.Equal("mine", g.Text("CurrentRoomNameLabel"));
+        Assert.Equal(1, g.Count("UserBlock(Clone)"));
+        Assert.Equal("Waiting for 1 more player", g.Text("AmountUserInRoomLabel"));
+        Assert.Contains("New Room \"mine\"", g.Text("GlobalChatLabel"));
+    }
+
+    [Fact]
+    public void JoinARoomOrFailQuietly()
+    {
+        var g = LoggedIn().Do("as bob create gone", "as carol create open", "wait 3", "as bob leave", "click RoomObject(Clone)");
+        Assert.False(g.Shown("InRoomTab"));
+        g.Do("click RoomObject(Clone)#2");
+        Assert.True(g.Shown("InRoomTab"));
+        Assert.Equal(new[] { "alice", "carol" }, Engine.Objects.Where(o => o.name == "UserBlock(Clone)").Select(o => o.GetComponentInChildren<UILabel>().text).OrderBy(n => n));
+        Assert.Equal("2 PLAYERS IN ROOM", g.Text("AmountUserInRoomLabel"));
+    }
+
+    [Fact]
+    public void AnotherPlayerJoiningShowsTheStartButton()
+    {
+        var g = LoggedIn().Do("type NewRoomName mine", "call \"UI Root\" MakeRoom", "as carol join mine", "wait 5");
+        Assert.Equal(2, g.Count("UserBlock(Clone)"));
+        Assert.Equal("2 PLAYERS IN ROOM", g.Text("AmountUserInRoomLabel"));
+        Assert.True(g.Shown("StartMultiplayerGameButton"));
+    }
+
+    [Fact]
+    public void StartingTheMatchLoadsTheGameForEveryone()
+    {
+        Game.Match("alice");
+        Assert.Equal(1, PlayerPrefs.GetInt("Multiplayer"));
+        Assert.False(PhotonNetwork.room.visible);
+        Assert.Equal("framework", Engine.LoadedScene);
+    }
+
+    [Fact]
+    public void MatchStartPlacesTheTowerByRank()
+    {
+        var g = Game.Match("zed");
+        Assert.True(g.Shown("ChatArea"));
+        Assert.Contains("zed[-][FF0000] has entered the game", g.Text("ChatArea"));
+        var tower = g["maintower(Clone)"];
+        Assert.Equal(320, tower.transform.position.x);
+        Assert.True(tower.GetComponent<Health>().IsOwner);
+    }
+
+    [Fact]
+    public void InRoomChat()
+    {
+        var g = Game.Match("zed").Do("type ChatInput hello", "call InRoomChat SendChat");
+        Assert.StartsWith("zed: hello", g.Text("ChatArea"));
+        Assert.Equal("", g.Text("ChatInput"));
+        var lines = g.Get<RoomChat>("InRoomChat").messages.Count;
+        g.Do("call InRoomChat SendChat");
+        Assert.Equal(lines, g.Get<RoomChat>("InRoomChat").messages.Count);
+    }
+
+    [Fact]
+    public void LoseAndWinInAMatch()
+    {
+        var g = Game.Match("zed").Do("call maintower(Clone) DoDamage 100");
+        Assert.True(g.Shown("WinLoseWindow") && !g.Shown("Stars"));
+        g = Game.Match("zed").Do("as carol rpc InRoomChat UserLost");
+        Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
+        g = Game.Match("zed").Do("as carol leave", "wait 0.1");
+        Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
+    }
+
+    [Fact]
+    public void LeavingARoomOrAMatch()
+    {
+        var g = LoggedIn().Do("type NewRoomName mine", "call \"UI Root\" MakeRoom", "call \"UI Root\" LeaveRoom");
+        Assert.True(g.Shown("MultiplayerTab") && g.Shown("CreateMatchTab") && !g.Shown("InRoomTab"));
+        Assert.True(g.Get<UIButton>("MakeRoomButton").isEnabled);
+        g = Game.Match("zed");
+        var chat = g.Get<RoomChat>("InRoomChat");
+        g.Do("call \"UI Root\" ConfirmExitGame");
+        Assert.Contains("zed[-][FF0000] has just left the game", chat.TotalChat);
+        Assert.Equal("title", Engine.LoadedScene);
+        Game.Match("zed").Do("call \"UI Root\" OnApplicationPause");
+        Assert.True(Engine.QuitRequested);
+    }
+
+    [Fact]
+    public void GlobalChatJoinLineOncePerTitleScreen()
+    {
+        var g = LoggedIn("amy").Do("call \"UI Root\" OpenMultiplayer");
+        Assert.Single(g.Get<GlobalChat>("UI Root").messages, m => m.Contains("amy[-] has joined"));
+        g.Do("type NewRoomName chatroom", "call \"UI Root\" MakeRoom");
+        Assert.StartsWith("[FF0000] New Room \"chatroom\"", g.Text("GlobalChatLabel"));
+    }
+}
