@@ -135,11 +135,11 @@ public static class Scenes
         for (int i = 1; i <= 4; i++)
         {
             Make("Cannon" + i, root).At(10 * i, -5, -40).Box(2, 2).With<Cannon>();
-            var missile = Make("Missile" + i, root).At(40 + 5 * i, -4).Box(1, 2);
+            var missile = Make("Missile" + i, root).At(5 * i - 25, -4).Box(1, 2);
             missile.With<Rigidbody>(r => r.isKinematic = true);
             missile.With<Flight>();
         }
-        Make("Jet1", root).At(70, -4, -90).Box(3, 1).With<Flight>();
+        Make("Jet1", root).At(-30, -4, -90).Box(3, 1).With<Flight>();
 
         Wire(splash, root);
         Wire(login, root);
