@@ -243,7 +243,7 @@ public static class Scenes
         var placing = Make("PlacementIconArea", root);
         Label("CostMoneyLabel", placing);
         Label("CostEnergyLabel", placing);
-        Button("ConfirmPlacementButton", root, "build").SetActive(false);
+        Button("ConfirmPlacementButton", placing, "build").SetActive(false);
         Label("CannotPlaceHere", root, "Cannot place here").SetActive(false);
 
         master.PlacementExactLocation = pointer.transform;
