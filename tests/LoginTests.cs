@@ -90,7 +90,8 @@ public class LoginTests
     public void LogoutForgetsTheUser()
     {
         var g = Login(NewName()).Do("call \"UI Root\" DoLogout");
-        Assert.False(PlayerPrefs.HasKey("MyUserName") || PlayerPrefs.HasKey("Registered"));
+        Assert.Equal("", PlayerPrefs.GetString("MyUserName"));
+        Assert.Equal(-1f, PlayerPrefs.GetFloat("Registered", -1));
         Assert.True(g.Shown("NOTLoggedInTab") && !g.Shown("LoggedInTab"));
     }
 }

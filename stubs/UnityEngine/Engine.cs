@@ -16,7 +16,7 @@ namespace UnityEngine
         internal static List<Object> pendingDestroy = new List<Object>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static List<Invocation> invokes = new List<Invocation>();
-        static List<KeyValuePair<float, Action>> later = new List<KeyValuePair<float, Action>>();
+        static List<Action> later = new List<Action>();
         static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static object pendingLevel;
@@ -30,8 +30,7 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Objects { get { return objects.Where(o => !o.destroyed); } }
 
         /// <summary>Runs an action on a later frame, as a network callback would arrive.</summary>
-        public static void Later(Action action) { Later(0, action); }
-        public static void Later(float seconds, Action action) { later.Add(new KeyValuePair<float, Action>((float)time + seconds, action)); }
+        public static void Later(Action action) { later.Add(action); }
 
         public static void RegisterPrefab(GameObject prefab)
         {
@@ -70,7 +69,9 @@ namespace UnityEngine
         {
             time += Step;
             Input.BeginFrame();
-            foreach (var due in later.Where(l => l.Key <= time + 1e-4).ToList()) { later.Remove(due); Guard(due.Value); }
+            var due = later;
+            later = new List<Action>();
+            foreach (var action in due) Guard(action);
             var behaviours = objects.ToList().SelectMany(o => o.components.OfType<MonoBehaviour>().ToList()).ToList();
             foreach (var b in behaviours)
                 if (!b.started && Live(b)) { b.started = true; Guard(() => Call(b, "Start")); }

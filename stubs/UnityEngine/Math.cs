@@ -17,7 +17,6 @@ namespace UnityEngine
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
         public static Vector3 down { get { return new Vector3(0, -1, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
-        public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
@@ -56,7 +55,6 @@ namespace UnityEngine
         public float r, g, b, a;
         public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color black { get { return new Color(0, 0, 0); } }
         public static Color red { get { return new Color(1, 0, 0); } }
         public static Color green { get { return new Color(0, 1, 0); } }
         public static Color yellow { get { return new Color(1, 0.92f, 0.016f); } }
@@ -66,7 +64,7 @@ namespace UnityEngine
         public override int GetHashCode() { return (r, g, b, a).GetHashCode(); }
         public override string ToString()
         {
-            var names = new[] { ("white", white), ("black", black), ("red", red), ("green", green), ("yellow", yellow) };
+            var names = new[] { ("white", white), ("red", red), ("green", green), ("yellow", yellow) };
             var self = this;
             var named = names.FirstOrDefault(n => n.Item2 == self).Item1;
             return named ?? string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
@@ -75,12 +73,11 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public const float Rad2Deg = 57.29578f, Deg2Rad = 0.01745329f;
+        public const float Rad2Deg = 57.29578f;
         public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
         public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
         public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
         public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
-        public static float Abs(float f) { return Math.Abs(f); }
     }
 
     /// <summary>Kept in memory; saved to a file when the host names one, so a second run remembers.</summary>
@@ -97,7 +94,6 @@ namespace UnityEngine
             foreach (var line in File.ReadAllLines(path).Select(l => l.Split('\t')).Where(p => p.Length == 3))
                 values[line[0]] = line[1] == "i" ? int.Parse(line[2]) : line[1] == "f" ? float.Parse(line[2], CultureInfo.InvariantCulture) : (object)line[2];
         }
-        public static void DeleteAll() { values.Clear(); Save(); }
         public static void Save()
         {
             if (file == null) return;
@@ -111,7 +107,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static float GetFloat(string key, float defaultValue = 0) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
         public static void DeleteKey(string key) { values.Remove(key); Save(); }
     }
 }

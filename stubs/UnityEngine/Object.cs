@@ -83,7 +83,6 @@ namespace UnityEngine
         }
 
         public static void Destroy(Object obj) { if (obj != null) Engine.pendingDestroy.Add(obj); }
-        public static void Destroy(Object obj, float t) { if (obj != null) Engine.Later(t, () => Destroy(obj)); }
     }
 
     public sealed class GameObject : Object
@@ -183,15 +182,11 @@ namespace UnityEngine
             Engine.Advance(coroutine);
             return coroutine;
         }
-        public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
-        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time }); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, rate = repeatRate });
         }
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.owner == this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class Coroutine : YieldInstruction
@@ -265,13 +260,11 @@ namespace UnityEngine
             get { return TransformDirection(Vector3.up); }
             set { if (value.sqrMagnitude > 0) eulerAngles = new Vector3(0, 0, Mathf.Atan2(-value.x, value.y) * Mathf.Rad2Deg); }
         }
-        public Vector3 right { get { return TransformDirection(Vector3.right); } }
         public Vector3 TransformDirection(Vector3 direction) { return Vector3.RotateZ(direction, eulerAngles.z); }
         public void Rotate(float x, float y, float z) { localAngle += z; }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
         public Transform FindChild(string name) { return children.FirstOrDefault(c => c.gameObject.name == name); }
-        public Transform Find(string name) { return FindChild(name); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 }
