@@ -107,6 +107,8 @@ public class MultiplayerTests
         Assert.True(g.Shown("WinLoseWindow") && !g.Shown("Stars"));
         g = Game.Match("zed").Do("as carol rpc InRoomChat UserLost");
         Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
+        g.Do("wait 7.1");
+        Assert.True(Engine.LoadedScene == "title" && !PhotonNetwork.inRoom);
         g = Game.Match("zed").Do("as carol leave", "wait 0.1");
         Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
     }

@@ -57,7 +57,6 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
-            later.Clear();
             pendingDestroy.Clear();
             levelStart = time;
             LoadedScene = scene.Key;
