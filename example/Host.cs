@@ -87,8 +87,9 @@ public static class Host
     {
         var w = Split(line.Trim());
         if (w.Count == 0 || w[0].StartsWith("#")) return;
-        var go = w.Count > 1 && w[0] != "key" && w[0] != "wait" && w[0] != "as" ? Find(w[1]) : null;
-        if (go == null && w.Count > 1 && w[0] != "key" && w[0] != "wait" && w[0] != "as") { Say("no object " + w[1]); return; }
+        bool named = w.Count > 1 && w[0] != "key" && w[0] != "wait" && w[0] != "as";
+        var go = named ? Find(w[1]) : null;
+        if (named && go == null) { Say("no object " + w[1]); return; }
         switch (w[0])
         {
             case "click":

@@ -69,7 +69,7 @@ namespace UnityEngine
                 {
                     var value = field.GetValue(target);
                     if (value is Object o && map.TryGetValue(o, out var mapped)) field.SetValue(target, mapped);
-                    else if (value is IList list && !(value is Array && !(value is Object[])) && field.FieldType != typeof(string))
+                    else if (value is IList list && !(value is Array && !(value is Object[])))
                     {
                         var copy = value is Array array ? (IList)array.Clone() : (IList)Activator.CreateInstance(value.GetType());
                         for (int i = 0; i < list.Count; i++)

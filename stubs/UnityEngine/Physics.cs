@@ -75,15 +75,13 @@ namespace UnityEngine
                 if (body.useGravity) body.velocity.y += Gravity * dt;
                 body.transform.position += body.velocity * dt;
             }
-            var all = Colliders();
-            var moving = all.Where(c => Body(c) != null).ToList();
+            // Each collider's body, root and box, worked out once a step.
+            var all = Colliders().Select(c => (collider: c, body: Body(c), root: Root(c), box: c.Box())).ToList();
             var now = new HashSet<(Collider, Collider)>();
-            foreach (var a in moving)
-                foreach (var b in all)
+            foreach (var (a, aBody, aRoot, (amin, amax)) in all.Where(c => c.body != null))
+                foreach (var (b, bBody, bRoot, (bmin, bmax)) in all)
                 {
-                    if (a == b || Root(a) == Root(b) || (Body(b) != null && now.Contains((b, a)))) continue;
-                    var (amin, amax) = a.Box();
-                    var (bmin, bmax) = b.Box();
+                    if (a == b || aRoot == bRoot || (bBody != null && now.Contains((b, a)))) continue;
                     if (amin.x >= bmax.x || bmin.x >= amax.x || amin.y >= bmax.y || bmin.y >= amax.y) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b)) || touching.Contains((b, a))) continue;
@@ -98,7 +96,8 @@ namespace UnityEngine
         {
             if (self.destroyed || other.destroyed) return;
             var collision = new Collision { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint { point = point } } };
-            var receiver = Body(self) != null ? Body(self).gameObject : self.gameObject;
+            var body = Body(self);
+            var receiver = body != null ? body.gameObject : self.gameObject;
             Engine.Guard(() => receiver.SendMessage("OnCollisionEnter", collision));
         }
 
