@@ -128,7 +128,7 @@ public static class Host
                 Say(Other(w));
                 break;
             default:
-                Say("commands: click OBJ | call OBJ METHOD [ARGS] | type OBJ TEXT | set OBJ MEMBER VALUE | key KEY | wait SECONDS | show [OBJ] | as PLAYER create ROOM | as PLAYER join ROOM | as PLAYER leave | as PLAYER rpc OBJ METHOD [ARGS]");
+                Say("commands: click OBJ | call OBJ METHOD [ARGS] | type OBJ TEXT | set OBJ MEMBER VALUE | key KEY | wait SECONDS | show [OBJ] | as PLAYER create ROOM | as PLAYER join ROOM | as PLAYER leave | as PLAYER rpc OBJ METHOD [ARGS] | as PLAYER instantiate PREFAB X,Y | as PLAYER loadlevel LEVEL");
                 return;
         }
         Engine.Flush();
@@ -137,13 +137,15 @@ public static class Host
 
     static string Other(List<string> w)
     {
-        if (w.Count < 3) return "usage: as PLAYER create|join ROOM, as PLAYER leave, as PLAYER rpc OBJ METHOD [ARGS]";
+        if (w.Count < 3) return "usage: as PLAYER create|join ROOM, as PLAYER leave, as PLAYER rpc OBJ METHOD [ARGS], as PLAYER instantiate PREFAB X,Y, as PLAYER loadlevel LEVEL";
         switch (w[2])
         {
             case "create": return w.Count > 3 ? PhotonCloud.CreateRoom(w[1], w[3]) : "which room?";
             case "join": return w.Count > 3 ? PhotonCloud.JoinRoom(w[1], w[3]) : "which room?";
             case "leave": return PhotonCloud.LeaveRoom(w[1]);
             case "rpc": return w.Count > 4 ? PhotonCloud.RPC(w[1], w[3], w[4], w.Skip(5).Cast<object>().ToArray()) : "usage: as PLAYER rpc OBJ METHOD [ARGS]";
+            case "instantiate": return w.Count > 4 && w[4].Contains(",") ? PhotonCloud.Instantiate(w[1], w[3], (Vector3)Convert(w[4], typeof(Vector3))) : "usage: as PLAYER instantiate PREFAB X,Y";
+            case "loadlevel": return w.Count > 3 ? PhotonCloud.LoadLevel(w[1], w[3]) : "which level?";
         }
         return "unknown: " + w[2];
     }

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// What the computer opponents AI1 to AI5 share. On Start it places its own tower to the right
-/// of the player's fixed base at x 150; then every second it runs its level's timeline, written
-/// in the form MasterGUI's recorder prints, building beside its tower (widths are offsets from
-/// it) and firing its cannons at the player's base.
+/// of the player's fixed base at x 150; then every second it runs its level's timeline: at set
+/// seconds it builds prefabs, by their resource names, beside its tower (widths are offsets from
+/// it), and fires the cannons it named at the player's base.
 /// </summary>
 public abstract class AIPlayer : MonoBehaviour {
 
@@ -33,14 +33,14 @@ public abstract class AIPlayer : MonoBehaviour {
     protected void PlaceObject (string prefab, string name, float width, float height) {
         GameObject placed = Instantiate(Resources.Load(prefab)) as GameObject;
         placed.transform.position = new Vector3(Tower.transform.position.x + width, height, 0);
-        if (placed.GetComponent<Cannon>() != null && placed.GetComponent<Cannon>().Barrel != null) {
+        if (placed.GetComponent<Cannon>() != null) {
             placed.GetComponent<Cannon>().Barrel.Rotate(0, 0, 90);
         }
         Placed[name] = placed;
     }
 
     protected void ShootCannon (string name, string ammo) {
-        if (Placed.ContainsKey(name) && Placed[name] != null) {
+        if (Placed[name] != null) {
             Placed[name].GetComponent<Cannon>().ShootBulletType(ammo);
         }
     }

@@ -11,10 +11,6 @@ public class Health : MonoBehaviour {
     public bool IsMainTower;
     private int StartHealth;
 
-    void Start () {
-        if (StartHealth == 0) StartHealth = TotalHealth;
-    }
-
     public void DoDamage (int amount) {
         if (StartHealth == 0) StartHealth = TotalHealth;
         TotalHealth -= amount;

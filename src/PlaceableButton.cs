@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// An item button of the building, weapons, air and material menus. Tapping it, when the player
-/// can pay, chooses the item: MasterGUI gets its key and cost, the cost labels show, and the
-/// placement pointer gets its ghost. ConfirmPlacement then builds it.
+/// An item button of the building, weapons, air and material menus. Tapping it, when the item is
+/// unlocked (as UnlockObjects counts the level) and the player can pay, chooses the item:
+/// MasterGUI gets its key and cost, the cost labels show, and the placement pointer gets its
+/// ghost. ConfirmPlacement then builds it.
 /// </summary>
 public class PlaceableButton : MonoBehaviour {
 
@@ -15,7 +16,7 @@ public class PlaceableButton : MonoBehaviour {
     public float IncreaseY = 1f;
 
     void OnClick () {
-        if (PlayerPrefs.GetInt("Money") < Cost) {
+        if (PlayerPrefs.GetInt("Money") < Cost || Mathf.Max(PlayerPrefs.GetInt("Level"), 1) < UnlockLevel) {
             return;
         }
         MasterGUI master = GameObject.Find("UI Root").GetComponent<MasterGUI>();

@@ -100,7 +100,8 @@ public class PowerBars : MonoBehaviour {
 
 	public void Lost(){
 		// The match is over: no second check or result while the window shows.
-		CancelInvoke("CheckIfWon"); enabled = false;
+		CancelInvoke("CheckIfWon");
+		enabled = false;
 		NGUITools.SetActive(WinLoseWindow , true);
 		NGUITools.SetActive(Stars , false);
 
@@ -193,7 +194,8 @@ public class PowerBars : MonoBehaviour {
 	}
 
 	public void Win(){
-		CancelInvoke("CheckIfWon"); enabled = false;
+		CancelInvoke("CheckIfWon");
+		enabled = false;
 		NGUITools.SetActive(WinLoseWindow , true);
 		NGUITools.SetActive(Stars , true);
 

@@ -682,6 +682,8 @@ public class SplashGUI : MonoBehaviour {
       		NGUITools.SetActive(TopUserInfo, true);
 			NGUITools.SetActive(InRoomTab, false);	
 			MakeRoomButton.GetComponent<UIButton>().isEnabled = true;
+			// The next room rebuilds its player rows, even when it holds as many players.
+			inroomamount = 0;
 		}
 
 		public void HideSetPasswordArea()
@@ -691,7 +693,7 @@ public class SplashGUI : MonoBehaviour {
 		
 		private IEnumerator CheckUpdateNewPlayers()
 		{
-			while(true)
+			while(PhotonNetwork.inRoom)
 			{
 			GetComponent<PhotonView>().RPC("NewPlayer", PhotonTargets.All);
 			if(PhotonNetwork.room.playerCount > 1)

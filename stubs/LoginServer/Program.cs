@@ -11,7 +11,7 @@ using System.Text.Json;
 
 public class LoginServer
 {
-    class User { public string username, password, email; public int trophy = 0; }
+    class User { public string username, password; public int trophy = 0; }
 
     readonly Dictionary<string, User> users = new Dictionary<string, User>();
     readonly HttpListener listener = new HttpListener();
@@ -39,9 +39,8 @@ public class LoginServer
     }
 
     public void Start() { listener.Start(); }
-    public void Stop() { listener.Close(); }
 
-    /// <summary>Answers requests one at a time until stopped.</summary>
+    /// <summary>Answers requests one at a time.</summary>
     public void Serve()
     {
         while (listener.IsListening)
@@ -80,7 +79,6 @@ public class LoginServer
             case "/FACEBOOK-LOG-REG.php":
                 if (string.IsNullOrEmpty(name)) return Account(null);
                 if (user == null) users[name] = user = new User { username = name, password = password };
-                form.TryGetValue("email", out user.email);
                 return Account(user);
         }
         return null;

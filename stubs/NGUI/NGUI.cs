@@ -81,30 +81,8 @@ public static class Localization
     {
         rows = new Dictionary<string, string[]>();
         var asset = Resources.Load("Localization") as TextAsset;
-        var lines = asset == null ? new List<string[]>() : Csv(asset.text);
+        var lines = asset == null ? new List<string[]>() : asset.text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l != "").Select(l => l.Split(',')).ToList();
         header = lines.Count > 0 ? lines[0] : new[] { "KEY" };
         foreach (var line in lines.Skip(1)) rows[line[0]] = line;
-    }
-
-    static List<string[]> Csv(string text)
-    {
-        var result = new List<string[]>();
-        foreach (var line in text.Split('\n').Select(l => l.TrimEnd('\r')).Where(l => l != ""))
-        {
-            var cells = new List<string>();
-            var cell = new System.Text.StringBuilder();
-            bool quoted = false;
-            for (int i = 0; i < line.Length; i++)
-            {
-                char c = line[i];
-                if (quoted && c == '"' && i + 1 < line.Length && line[i + 1] == '"') { cell.Append('"'); i++; }
-                else if (c == '"') quoted = !quoted;
-                else if (c == ',' && !quoted) { cells.Add(cell.ToString()); cell.Clear(); }
-                else cell.Append(c);
-            }
-            cells.Add(cell.ToString());
-            result.Add(cells.ToArray());
-        }
-        return result;
     }
 }

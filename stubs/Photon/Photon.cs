@@ -7,7 +7,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
+public enum PhotonTargets { All }
 
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
@@ -18,13 +18,12 @@ public class PhotonPlayer
     public int ID;
     public string name;
     public PhotonPlayer(string name) { ID = ++lastId; this.name = name; }
-    public override string ToString() { return name; }
 }
 
 public class RoomInfo
 {
     public string name;
-    public bool visible = true, open = true;
+    public bool visible = true;
     internal List<PhotonPlayer> players = new List<PhotonPlayer>();
     public int playerCount { get { return players.Count; } }
 }
@@ -42,8 +41,6 @@ public class PhotonMessageInfo
 
 public class PhotonView : MonoBehaviour
 {
-    public int viewID;
-
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (!PhotonNetwork.inRoom)
@@ -51,7 +48,6 @@ public class PhotonView : MonoBehaviour
             Debug.LogWarning("RPC " + methodName + " can only be sent in a room");
             return;
         }
-        if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered || (target == PhotonTargets.MasterClient && !PhotonNetwork.isMasterClient)) return;
         Receive(methodName, PhotonNetwork.player, parameters);
     }
 
@@ -120,7 +116,7 @@ public static class PhotonNetwork
         Engine.Later(() =>
         {
             var found = PhotonCloud.Find(roomName);
-            if (found == null || !found.open) { Engine.Broadcast("OnPhotonJoinRoomFailed"); return; }
+            if (found == null) { Engine.Broadcast("OnPhotonJoinRoomFailed"); return; }
             found.players.Add(player);
             room = found;
             Engine.Broadcast("OnJoinedRoom");
@@ -183,7 +179,7 @@ public static class PhotonCloud
     public static string JoinRoom(string player, string roomName)
     {
         var room = Find(roomName);
-        if (room == null || !room.open) return "no room " + roomName;
+        if (room == null) return "no room " + roomName;
         room.players.Add(Other(player));
         if (room == PhotonNetwork.room) Engine.Later(() => Engine.Broadcast("OnPhotonPlayerConnected", Other(player)));
         return player + " joined " + roomName;
@@ -206,5 +202,25 @@ public static class PhotonCloud
         if (PhotonNetwork.room == null || RoomOf(Other(player)) != PhotonNetwork.room) return player + " is not in this room";
         view.Receive(methodName, Other(player), parameters);
         return player + " sent " + methodName;
+    }
+
+    /// <summary>What the other player instantiates is made here too, with its view, and is not this client's own.</summary>
+    public static string Instantiate(string player, string prefabName, Vector3 position)
+    {
+        if (PhotonNetwork.room == null || RoomOf(Other(player)) != PhotonNetwork.room) return player + " is not in this room";
+        if (Resources.Load(prefabName) as GameObject == null) return "no prefab " + prefabName;
+        PhotonNetwork.Instantiate(prefabName, position, Quaternion.identity, 0);
+        return player + " made " + prefabName + " at " + position;
+    }
+
+    /// <summary>The master's LoadLevel: this client follows it when scene sync is on.</summary>
+    public static string LoadLevel(string player, string levelName)
+    {
+        if (PhotonNetwork.room == null || RoomOf(Other(player)) != PhotonNetwork.room) return player + " is not in this room";
+        if (PhotonNetwork.room.master != Other(player)) return player + " is not the master of " + PhotonNetwork.room.name;
+        if (!PhotonNetwork.automaticallySyncScene) return "scene sync is off here";
+        if (!Engine.scenes.Any(scene => scene.Key == levelName)) return "no level " + levelName;
+        PhotonNetwork.LoadLevel(levelName);
+        return player + " loaded " + levelName;
     }
 }

@@ -27,7 +27,6 @@ namespace SimpleJSON
             }
         }
         public float AsFloat { get { float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out var f); return f; } }
-        public override string ToString() { return present ? element.GetRawText() : ""; }
     }
 
     public static class JSON

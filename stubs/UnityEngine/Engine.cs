@@ -18,7 +18,7 @@ namespace UnityEngine
         internal static List<Invocation> invokes = new List<Invocation>();
         static List<Action> later = new List<Action>();
         static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
-        static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
+        internal static List<KeyValuePair<string, Action>> scenes = new List<KeyValuePair<string, Action>>();
         static object pendingLevel;
         internal static double time, levelStart;
         public static bool QuitRequested;
@@ -172,7 +172,7 @@ namespace UnityEngine
         public static float timeSinceLevelLoad { get { return (float)(Engine.time - Engine.levelStart); } }
     }
 
-    public enum KeyCode { None, Escape, Menu, Return, Space, Backspace }
+    public enum KeyCode { Escape, Menu }
 
     public static class Input
     {
@@ -196,7 +196,6 @@ namespace UnityEngine
     {
         public static void Log(object message) { Engine.Output("" + message); }
         public static void LogWarning(object message) { Engine.Output("Warning: " + message); }
-        public static void LogError(object message) { Engine.Output("Error: " + message); }
         public static void DrawRay(Vector3 start, Vector3 direction, Color color) { }
     }
 

@@ -54,7 +54,6 @@ namespace UnityEngine
     public class Ping
     {
         public bool isDone;
-        public int time = -1;
 
         public Ping(string address)
         {
@@ -64,7 +63,6 @@ namespace UnityEngine
             {
                 var reply = new System.Net.NetworkInformation.Ping().Send(target.Split(':')[0], 1000);
                 isDone = reply.Status == System.Net.NetworkInformation.IPStatus.Success;
-                time = (int)reply.RoundtripTime;
             }
             catch (Exception) { }
         }

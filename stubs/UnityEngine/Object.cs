@@ -20,10 +20,8 @@ namespace UnityEngine
             return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return ReferenceEquals(this, o); }
         public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-        public override string ToString() { return name; }
 
         public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -93,7 +91,6 @@ namespace UnityEngine
         internal bool active = true;
         public Transform transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             this.name = name;
@@ -162,7 +159,6 @@ namespace UnityEngine
         public Transform transform { get { return gameObject.transform; } }
         public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
         public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T GetComponentInChildren<T>() where T : class { return gameObject.GetComponentInChildren<T>(); }
     }
 
@@ -235,7 +231,6 @@ namespace UnityEngine
         }
         public void SetParent(Transform value, bool worldPositionStays)
         {
-            if (worldPositionStays) { parent = value; return; }
             var local = localPosition;
             parent = value;
             localPosition = local;

@@ -16,19 +16,17 @@ namespace UnityEngine
 
     public class Collider : Component
     {
-        public bool enabled = true;
         internal virtual (Vector3 min, Vector3 max) Box() { var p = transform.position; return (p, p); }
     }
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = new Vector3(1, 1, 1);
         internal override (Vector3 min, Vector3 max) Box()
         {
             var s = transform.localScale;
             var half = new Vector3(size.x * Math.Abs(s.x), size.y * Math.Abs(s.y), 0) / 2;
-            var c = transform.position + center;
+            var c = transform.position;
             return (c - half, c + half);
         }
     }
@@ -38,16 +36,13 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject;
-        public Collider collider;
         public ContactPoint[] contacts;
-        public Transform transform { get { return gameObject.transform; } }
     }
 
     public struct RaycastHit
     {
         public Collider collider;
         public Vector3 point;
-        public float distance;
         public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
@@ -59,7 +54,7 @@ namespace UnityEngine
         static IEnumerable<Collider> Colliders()
         {
             return Engine.objects.Where(o => o.activeInHierarchy && !o.destroyed)
-                .SelectMany(o => o.components.OfType<Collider>()).Where(c => c.enabled && !c.destroyed).ToList();
+                .SelectMany(o => o.components.OfType<Collider>()).Where(c => !c.destroyed).ToList();
         }
         static Rigidbody Body(Collider c)
         {
@@ -95,7 +90,7 @@ namespace UnityEngine
         static void Enter(Collider self, Collider other, Vector3 point)
         {
             if (self.destroyed || other.destroyed) return;
-            var collision = new Collision { gameObject = other.gameObject, collider = other, contacts = new[] { new ContactPoint { point = point } } };
+            var collision = new Collision { gameObject = other.gameObject, contacts = new[] { new ContactPoint { point = point } } };
             var body = Body(self);
             var receiver = body != null ? body.gameObject : self.gameObject;
             Engine.Guard(() => receiver.SendMessage("OnCollisionEnter", collision));
@@ -122,7 +117,7 @@ namespace UnityEngine
                 if (miss || near > far || near >= best) continue;
                 best = (float)near;
                 var at = origin + dir * best;
-                hitInfo = new RaycastHit { collider = c, distance = best, point = new Vector3(Mathf.Clamp(at.x, min.x, max.x), Mathf.Clamp(at.y, min.y, max.y), 0) };
+                hitInfo = new RaycastHit { collider = c, point = new Vector3(Mathf.Clamp(at.x, min.x, max.x), Mathf.Clamp(at.y, min.y, max.y), 0) };
             }
             return hitInfo.collider != null;
         }
