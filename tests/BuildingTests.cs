@@ -58,10 +58,13 @@ public class BuildingTests
     [Fact]
     public void LockedItemsAreDisabled()
     {
-        var g = Game.Level(1).Do("call \"UI Root\" OpenBuildingMenu", "click ComTowerButton");
+        // Chosen at once, before a menu has updated the buttons, it is refused all the same.
+        var g = Game.Level(1).Do("click ComTowerButton");
+        Assert.Null(g.Master.PlaceableObject);
+        Assert.False(g.Shown("ConfirmPlacementButton"));
+        g.Do("call \"UI Root\" OpenBuildingMenu");
         Assert.False(g.Get<UIButton>("ComTowerButton").isEnabled);
         Assert.True(g.Get<UIButton>("PowerPlantButton").isEnabled);
-        Assert.Contains("ComTowerButton is disabled", g.Log.ToString());
         g = Game.Level(2).Do("call \"UI Root\" OpenBuildingMenu");
         Assert.True(g.Get<UIButton>("ComTowerButton").isEnabled);
     }

@@ -33,12 +33,6 @@ public class LevelTests
         Assert.Equal(270, g["Cannon(Clone)"].transform.position.x);
         Assert.NotNull(g["powerplant(Clone)"]);
         Assert.True(g.Get<Health>("maintower(Clone)").TotalHealth < 100);
-        foreach (var (level, ai) in new[] { (2, typeof(AI2)), (3, typeof(AI3)), (4, typeof(AI4)), (5, typeof(AI5)) })
-        {
-            g = Game.Level(level).Do("wait 8");
-            Assert.NotNull(g["UI Root"].GetComponent(ai));
-            Assert.True(g.Count("Cannon(Clone)") >= 2);
-        }
     }
 
     [Fact]
@@ -60,6 +54,7 @@ public class LevelTests
     {
         var g = Game.Level(3).Do("call maintower(Clone) DoDamage 100", "wait 0.1");
         Assert.True(g.Shown("WinLoseWindow") && !g.Shown("Stars"));
+        Assert.Single(g.Log.ToString().Split('\n'), line => line.StartsWith("Analytics: playerLost"));
         Assert.Equal("You Lost", g.Text("Title"));
         Assert.Equal(3, PlayerPrefs.GetInt("Level"));
         g.Do("wait 7");

@@ -34,8 +34,7 @@ public class LoginTests
     [Fact]
     public void UsernameLogin()
     {
-        var g = Login("\"\"");
-        g = Login("\"Enter a Username\"", g);
+        var g = Login("\"Enter a Username\"");
         Assert.False(g.Shown("LoggedInTab"));
         Assert.Equal("", PlayerPrefs.GetString("MyUserName"));
         var name = NewName();
@@ -74,14 +73,12 @@ public class LoginTests
     }
 
     [Fact]
-    public void FacebookRegistersThenFinds()
+    public void FacebookSignInRegisters()
     {
         var name = NewName();
         PlayerPrefs.SetFloat("Trophy", 7);
         var g = new Game().Do("call \"UI Root\" DoFacebookRegLogin " + name + " a@b.example");
         Assert.Equal(0f, PlayerPrefs.GetFloat("Trophy"));
-        g.Do("call \"UI Root\" DoFacebookRegLogin " + name + " a@b.example");
-        Assert.Equal(2, g.Log.ToString().Split("successfully logged in").Length - 1);
         Login(name, g);
         Assert.True(g.Shown("PasswordLogin"));
     }

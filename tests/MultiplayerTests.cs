@@ -47,6 +47,7 @@ public class MultiplayerTests
         Assert.Equal(1, g.Count("UserBlock(Clone)"));
         Assert.Equal("Waiting for 1 more player", g.Text("AmountUserInRoomLabel"));
         Assert.Contains("New Room \"mine\"", g.Text("GlobalChatLabel"));
+        Assert.Contains("[E38800]alice[-] has joined the lobby", g.Text("GlobalChatLabel"));
     }
 
     [Fact]
@@ -70,23 +71,40 @@ public class MultiplayerTests
     }
 
     [Fact]
-    public void StartingTheMatchLoadsTheGameForEveryone()
+    public void StartingTheMatchPlacesTheTowerByRank()
     {
-        Game.Match("alice");
+        var g = Game.Match("zed");
         Assert.Equal(1, PlayerPrefs.GetInt("Multiplayer"));
         Assert.False(PhotonNetwork.room.visible);
         Assert.Equal("framework", Engine.LoadedScene);
-    }
-
-    [Fact]
-    public void MatchStartPlacesTheTowerByRank()
-    {
-        var g = Game.Match("zed");
         Assert.True(g.Shown("ChatArea"));
         Assert.Contains("zed[-][FF0000] has entered the game", g.Text("ChatArea"));
         var tower = g["maintower(Clone)"];
         Assert.Equal(320, tower.transform.position.x);
         Assert.True(tower.GetComponent<Health>().IsOwner);
+        // A new player, who has no saved level, builds what level 1 allows.
+        g.Do("call \"UI Root\" OpenBuildingMenu");
+        Assert.True(g.Get<UIButton>("PowerPlantButton").isEnabled && !g.Get<UIButton>("ComTowerButton").isEnabled);
+    }
+
+    [Fact]
+    public void AJoinerFollowsTheMasterIntoTheMatch()
+    {
+        var g = LoggedIn("zed").Do("as ann create annsroom", "wait 3", "click RoomObject(Clone)", "as ann rpc \"UI Root\" RunStartGame", "as ann loadlevel framework");
+        Assert.Equal(2, PlayerPrefs.GetInt("MyOrder"));
+        Assert.Equal("framework", Engine.LoadedScene);
+        Assert.Equal(320, g["maintower(Clone)"].transform.position.x);
+        Assert.Contains("zed[-][FF0000] has entered the game", g.Text("ChatArea"));
+    }
+
+    [Fact]
+    public void TheOtherTowerStandsUntilItFalls()
+    {
+        var g = Game.Match("alice").Do("as carol instantiate maintower 320,6", "wait 12");
+        Assert.False(g.Get<Health>("maintower(Clone)#2").IsOwner);
+        Assert.False(g.Shown("WinLoseWindow"));
+        g.Do("call maintower(Clone)#2 DoDamage 100", "wait 1");
+        Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
     }
 
     [Fact]
@@ -116,9 +134,13 @@ public class MultiplayerTests
     [Fact]
     public void LeavingARoomOrAMatch()
     {
-        var g = LoggedIn().Do("type NewRoomName mine", "call \"UI Root\" MakeRoom", "call \"UI Root\" LeaveRoom");
+        var g = LoggedIn().Do("as bob create other", "type NewRoomName mine", "call \"UI Root\" MakeRoom", "as erin join mine", "wait 5", "call \"UI Root\" LeaveRoom", "wait 6");
         Assert.True(g.Shown("MultiplayerTab") && g.Shown("CreateMatchTab") && !g.Shown("InRoomTab"));
         Assert.True(g.Get<UIButton>("MakeRoomButton").isEnabled);
+        Assert.DoesNotContain("Exception", g.Log.ToString());
+        // The next room of two shows its own players.
+        g.Do("click RoomObject(Clone)");
+        Assert.Equal(new[] { "alice", "bob" }, Engine.Objects.Where(o => o.name == "UserBlock(Clone)").Select(o => o.GetComponentInChildren<UILabel>().text).OrderBy(n => n));
         g = Game.Match("zed");
         var chat = g.Get<RoomChat>("InRoomChat");
         g.Do("call \"UI Root\" ConfirmExitGame");
@@ -126,14 +148,5 @@ public class MultiplayerTests
         Assert.Equal("title", Engine.LoadedScene);
         Game.Match("zed").Do("call \"UI Root\" OnApplicationPause");
         Assert.True(Engine.QuitRequested);
-    }
-
-    [Fact]
-    public void GlobalChatJoinLineOncePerTitleScreen()
-    {
-        var g = LoggedIn("amy").Do("call \"UI Root\" OpenMultiplayer");
-        Assert.Single(g.Get<GlobalChat>("UI Root").messages, m => m.Contains("amy[-] has joined"));
-        g.Do("type NewRoomName chatroom", "call \"UI Root\" MakeRoom");
-        Assert.StartsWith("[FF0000] New Room \"chatroom\"", g.Text("GlobalChatLabel"));
     }
 }

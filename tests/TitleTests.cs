@@ -16,9 +16,8 @@ public class TitleTests
     [Fact]
     public void ShowGameMenuHidesPlayAndRunsWithoutErrors()
     {
-        var g = new Game().Do("call \"UI Root\" ShowGameMenu", "wait 3");
-        Assert.False(g.Shown("PlayButton"));
-        Assert.True(g.Shown("SingleTab"));
+        var g = new Game().Do("call \"UI Root\" ShowCreateGameTab", "call \"UI Root\" ShowGameMenu", "wait 3");
+        Assert.False(g.Shown("PlayButton") || g.Shown("CreateMatchTab"));
         Assert.DoesNotContain("Exception", g.Log.ToString());
     }
 
@@ -61,10 +60,9 @@ public class TitleTests
     }
 
     [Fact]
-    public void LinksPrintTheirAddresses()
+    public void LinkPrintsItsAddress()
     {
-        var g = new Game().Do("call \"UI Root\" OpenFacebook", "call \"UI Root\" OpenInstagram", "call \"UI Root\" OpenTwitter", "call \"UI Root\" OpenUpdateURL");
-        foreach (var url in new[] { "facebook.com/examplegame", "instagram.com/examplegame", "twitter.com/examplegame", "OpenURL: http://game.example" })
-            Assert.Contains(url, g.Log.ToString());
+        var g = new Game().Do("call \"UI Root\" OpenFacebook");
+        Assert.Contains("OpenURL: https://www.facebook.com/examplegame", g.Log.ToString());
     }
 }

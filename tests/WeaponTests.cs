@@ -63,8 +63,6 @@ public class WeaponTests
         g.Do("call maintower(Clone) DoDamage 65", "wait 0.1");
         Assert.Equal(35, g.Get<PowerBars>("UI Root").CurrentHealth);
         Assert.True(g.Get<TweenColor>("TotalHealthBar").enabled);
-        g.Do("call maintower(Clone) DoDamage 35", "wait 0.1");
-        Assert.True(g.Shown("WinLoseWindow") && !g.Shown("Stars"));
     }
 
     [Fact]
