@@ -157,6 +157,7 @@ public static class PhotonCloud
     internal static Room Find(string name) { return rooms.FirstOrDefault(r => r.name == name); }
     static PhotonPlayer Other(string name) { return others.TryGetValue(name, out var p) ? p : others[name] = new PhotonPlayer(name); }
     static Room RoomOf(PhotonPlayer p) { return rooms.FirstOrDefault(r => r.players.Contains(p)); }
+    static bool InThisRoom(string player) { return PhotonNetwork.room != null && RoomOf(Other(player)) == PhotonNetwork.room; }
 
     internal static void Leave(Room room, PhotonPlayer p)
     {
@@ -199,7 +200,7 @@ public static class PhotonCloud
     {
         var view = GameObject.Find(viewObject)?.GetComponent<PhotonView>();
         if (view == null) return "no view on " + viewObject;
-        if (PhotonNetwork.room == null || RoomOf(Other(player)) != PhotonNetwork.room) return player + " is not in this room";
+        if (!InThisRoom(player)) return player + " is not in this room";
         view.Receive(methodName, Other(player), parameters);
         return player + " sent " + methodName;
     }
@@ -207,7 +208,7 @@ public static class PhotonCloud
     /// <summary>What the other player instantiates is made here too, with its view, and is not this client's own.</summary>
     public static string Instantiate(string player, string prefabName, Vector3 position)
     {
-        if (PhotonNetwork.room == null || RoomOf(Other(player)) != PhotonNetwork.room) return player + " is not in this room";
+        if (!InThisRoom(player)) return player + " is not in this room";
         if (Resources.Load(prefabName) as GameObject == null) return "no prefab " + prefabName;
         PhotonNetwork.Instantiate(prefabName, position, Quaternion.identity, 0);
         return player + " made " + prefabName + " at " + position;
@@ -216,7 +217,7 @@ public static class PhotonCloud
     /// <summary>The master's LoadLevel: this client follows it when scene sync is on.</summary>
     public static string LoadLevel(string player, string levelName)
     {
-        if (PhotonNetwork.room == null || RoomOf(Other(player)) != PhotonNetwork.room) return player + " is not in this room";
+        if (!InThisRoom(player)) return player + " is not in this room";
         if (PhotonNetwork.room.master != Other(player)) return player + " is not the master of " + PhotonNetwork.room.name;
         if (!PhotonNetwork.automaticallySyncScene) return "scene sync is off here";
         if (!Engine.scenes.Any(scene => scene.Key == levelName)) return "no level " + levelName;
