@@ -2,9 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// An item button of the building, weapons, air and material menus. Tapping it, when the item is
-/// unlocked (as UnlockObjects counts the level) and the player can pay, chooses the item:
-/// MasterGUI gets its key and cost, the cost labels show, and the placement pointer gets its
-/// ghost. ConfirmPlacement then builds it.
+/// unlocked and the player can pay, chooses the item: MasterGUI gets its key and cost, the cost
+/// labels show, and the placement pointer gets its ghost. ConfirmPlacement then builds it.
 /// </summary>
 public class PlaceableButton : MonoBehaviour {
 
@@ -15,8 +14,13 @@ public class PlaceableButton : MonoBehaviour {
     public GameObject Ghost;
     public float IncreaseY = 1f;
 
+    /// <summary>Unlocked at the saved level (a new player's 0 counts as level 1) and paid for.</summary>
+    public bool CanChoose () {
+        return Mathf.Max(PlayerPrefs.GetInt("Level"), 1) >= UnlockLevel && PlayerPrefs.GetInt("Money") >= Cost;
+    }
+
     void OnClick () {
-        if (PlayerPrefs.GetInt("Money") < Cost || Mathf.Max(PlayerPrefs.GetInt("Level"), 1) < UnlockLevel) {
+        if (!CanChoose()) {
             return;
         }
         MasterGUI master = GameObject.Find("UI Root").GetComponent<MasterGUI>();

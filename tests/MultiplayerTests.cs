@@ -13,6 +13,7 @@ public class MultiplayerTests
     }
 
     static Color Button(Game g) { return g.Get<UI2DSprite>("JoinGameButton").color; }
+    static string[] Rows() { return Engine.Objects.Where(o => o.name == "UserBlock(Clone)").Select(o => o.GetComponentInChildren<UILabel>().text).OrderBy(n => n).ToArray(); }
 
     [Fact]
     public void LobbyListsOpenRooms()
@@ -57,7 +58,7 @@ public class MultiplayerTests
         Assert.False(g.Shown("InRoomTab"));
         g.Do("click RoomObject(Clone)#2");
         Assert.True(g.Shown("InRoomTab"));
-        Assert.Equal(new[] { "alice", "carol" }, Engine.Objects.Where(o => o.name == "UserBlock(Clone)").Select(o => o.GetComponentInChildren<UILabel>().text).OrderBy(n => n));
+        Assert.Equal(new[] { "alice", "carol" }, Rows());
         Assert.Equal("2 PLAYERS IN ROOM", g.Text("AmountUserInRoomLabel"));
     }
 
@@ -140,7 +141,7 @@ public class MultiplayerTests
         Assert.DoesNotContain("Exception", g.Log.ToString());
         // The next room of two shows its own players.
         g.Do("click RoomObject(Clone)");
-        Assert.Equal(new[] { "alice", "bob" }, Engine.Objects.Where(o => o.name == "UserBlock(Clone)").Select(o => o.GetComponentInChildren<UILabel>().text).OrderBy(n => n));
+        Assert.Equal(new[] { "alice", "bob" }, Rows());
         g = Game.Match("zed");
         var chat = g.Get<RoomChat>("InRoomChat");
         g.Do("call \"UI Root\" ConfirmExitGame");
