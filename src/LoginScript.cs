@@ -114,6 +114,10 @@ public class LoginScript : MonoBehaviour {
                 this.gameObject.GetComponent<SplashGUI>().LoginSuccess();
             }
         }
+        else
+        {
+            NGUITools.SetActive(LogErrorMess, true);
+        }
     }
 
     public void DoLoginandPassword()
@@ -160,9 +164,9 @@ public class LoginScript : MonoBehaviour {
             if (Status == 1)
             {
                 PlayerPrefs.SetString("MyUserName", LogUsername.text);
-                PlayerPrefs.SetFloat("MyMoney", 0);
-                PlayerPrefs.SetString("MyColor", "000000");
-                PlayerPrefs.SetFloat("PlayTime", 0);
+                PlayerPrefs.SetFloat("MyMoney", Money);
+                PlayerPrefs.SetString("MyColor", Color);
+                PlayerPrefs.SetFloat("PlayTime", PlayTime);
                 PlayerPrefs.SetFloat("Trophy", Trophy);
                 int Coins = PlayerPrefs.GetInt("Coins");
                 this.TrophyLabel.text = string.Empty + Coins;
@@ -225,7 +229,7 @@ public class LoginScript : MonoBehaviour {
             }
             else
             {
-                PlayerPrefs.SetFloat("Registered", 1);
+                PlayerPrefs.SetFloat("Registered", 0);
                 NGUITools.SetActive(LogErrorMess, true);
             }
 
@@ -269,10 +273,10 @@ public class LoginScript : MonoBehaviour {
             float Trophy = jsonNode["trophy"].AsFloat;
             if (Status == 1)
             {
-                PlayerPrefs.SetString("MyUserName", LogUsername.text);
-                PlayerPrefs.SetFloat("MyMoney", 0);
-                PlayerPrefs.SetString("MyColor", "000000");
-                PlayerPrefs.SetFloat("PlayTime", 0);
+                PlayerPrefs.SetString("MyUserName", Username);
+                PlayerPrefs.SetFloat("MyMoney", Money);
+                PlayerPrefs.SetString("MyColor", Color);
+                PlayerPrefs.SetFloat("PlayTime", PlayTime);
                 PlayerPrefs.SetFloat("Trophy", Trophy);
                 Debug.Log("User from FB successfully logged in or register");
             }

@@ -331,7 +331,7 @@ public class MasterGUI : MonoBehaviour {
 
 					MyCapitalTower = PhotonNetwork.Instantiate("maintower",new Vector3(position,6f,0), Quaternion.identity, 0);
 					MyCapitalTower.AddComponent<SmoothSyncMovement>();
-                    
+					break;
 				}
 			}
 
@@ -760,9 +760,9 @@ public class MasterGUI : MonoBehaviour {
 
             SelectedGameObject.GetComponent<Cannon>().Shoot();
             var CPUTime = Time.timeSinceLevelLoad;
-            // Throws if nothing has been placed yet, because go is still null. The computed width
+            // go is null until something is placed, or once it is destroyed. The computed width
             // is not used.
-            var width = go.transform.position.x - MyCapitalTower.transform.position.x;
+            var width = go == null ? 0 : go.transform.position.x - MyCapitalTower.transform.position.x;
 
             string ammotype = GameObject.Find("SelectedAmmo").GetComponent<ChangeAmmo>().BulletName;
 

@@ -144,46 +144,46 @@ public class PowerBars : MonoBehaviour {
 		int CoinAmount = 0 ; 
 
 		//do the objects built coin amount :
-		if (ObjectCount <= 15){
-			CoinAmount = 8 ;
-		}else if (ObjectCount <= 13){
-			CoinAmount = 7 ;
-		}else if (ObjectCount <= 12){
-			CoinAmount = 6 ;
-		}else if (ObjectCount <= 10){
-			CoinAmount = 5 ;
-		}else if (ObjectCount <= 8){
-			CoinAmount = 4 ;
-		}else if (ObjectCount <= 6){
-			CoinAmount = 3 ;
+		if (ObjectCount <= 2){
+			CoinAmount = 1 ;
 		}else if (ObjectCount <= 4){
 			CoinAmount = 2 ;
-		}else if (ObjectCount <= 2){
-			CoinAmount = 1 ;
+		}else if (ObjectCount <= 6){
+			CoinAmount = 3 ;
+		}else if (ObjectCount <= 8){
+			CoinAmount = 4 ;
+		}else if (ObjectCount <= 10){
+			CoinAmount = 5 ;
+		}else if (ObjectCount <= 12){
+			CoinAmount = 6 ;
+		}else if (ObjectCount <= 13){
+			CoinAmount = 7 ;
+		}else if (ObjectCount <= 15){
+			CoinAmount = 8 ;
 		}else {
 			CoinAmount = Mathf.Clamp(ObjectCount , 0 , 25 );
 		}
 
 		// do the time taken coin amount :
 		if (ObjectCount >= 3){
-			if( timing <= 5f){
-				CoinAmount = CoinAmount + 3;
-			}else if  (timing <= 4){
-				CoinAmount = CoinAmount + 5;
-			}else if  (timing <= 3){
-				CoinAmount = CoinAmount + 6;
-			}else if  (timing <= 2.5){
-				CoinAmount = CoinAmount + 7;
-			}else if  (timing <= 2){
-				CoinAmount = CoinAmount + 8;
-			}else if  (timing <= 1.75){
-				CoinAmount = CoinAmount + 9;
-			}else if  (timing <= 1.25){
-				CoinAmount = CoinAmount + 10;
+			if( timing <= .5){
+				CoinAmount = CoinAmount + 12;
 			}else if  (timing <= 1){
 				CoinAmount = CoinAmount + 11;
-			}else if  (timing <= .5){
-				CoinAmount = CoinAmount + 12;
+			}else if  (timing <= 1.25){
+				CoinAmount = CoinAmount + 10;
+			}else if  (timing <= 1.75){
+				CoinAmount = CoinAmount + 9;
+			}else if  (timing <= 2){
+				CoinAmount = CoinAmount + 8;
+			}else if  (timing <= 2.5){
+				CoinAmount = CoinAmount + 7;
+			}else if  (timing <= 3){
+				CoinAmount = CoinAmount + 6;
+			}else if  (timing <= 4){
+				CoinAmount = CoinAmount + 5;
+			}else if  (timing <= 5f){
+				CoinAmount = CoinAmount + 3;
 			}else {
 				CoinAmount = CoinAmount + 3 ;
 			}

@@ -79,7 +79,7 @@ public class RoomChat : Photon.MonoBehaviour {
 	{
 		Debug.Log(mi.sender.name + " Lost!!!");
 		GameObject UIRoot = GameObject.Find("UI Root");
-		if (mi.sender.name != PhotonNetwork.player.name){
+		if (mi.sender.ID != PhotonNetwork.player.ID){
 			UIRoot.GetComponent<PowerBars>().Win();
 		}else {
 			UIRoot.GetComponent<PowerBars>().Lost();

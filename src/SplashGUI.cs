@@ -583,6 +583,7 @@ public class SplashGUI : MonoBehaviour {
             {
 			DropBomb();
             Cannon2.GetComponent<Cannon>().ShootBulletType("BulletBasic");
+            if (Missile2 != null)
             Missile2.GetComponent<Flight>().StopRotate();
             Cannon4.GetComponent<Cannon>().ShootBulletType("BulletBasic");
             }

@@ -38,13 +38,15 @@ public class LevelTests
     [Fact]
     public void WinAddsCoinsOnceAndTheNextLevel()
     {
-        var g = Game.Level(1).Do("wait 0.1", "call maintower(Clone)#2 DoDamage 100", "wait 10");
+        // Three things built in the first half minute: 2 coins for the count, 12 for the time.
+        var g = Game.Level(1).Place("OpenRebarMenu", "RebarHoriButton", 170).Place("OpenRebarMenu", "RebarHoriButton", 190).Place("OpenRebarMenu", "RebarHoriButton", 210);
+        g.Do("call maintower(Clone)#2 DoDamage 100", "wait 10");
         Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
         Assert.Equal("You Win!", g.Text("Title"));
-        g.Do("wait 6.5");
-        Assert.Equal(8, PlayerPrefs.GetInt("Coins"));
+        g.Do("wait 6");
+        Assert.Equal(14, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(2, PlayerPrefs.GetInt("Level"));
-        Assert.Equal("+8", g.Text("CoinsLabel"));
+        Assert.Equal("+14", g.Text("CoinsLabel"));
         g.Do("wait 1");
         Assert.Equal("title", Engine.LoadedScene);
     }

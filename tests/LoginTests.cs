@@ -79,6 +79,7 @@ public class LoginTests
         PlayerPrefs.SetFloat("Trophy", 7);
         var g = new Game().Do("call \"UI Root\" DoFacebookRegLogin " + name + " a@b.example");
         Assert.Equal(0f, PlayerPrefs.GetFloat("Trophy"));
+        Assert.Equal(name, PlayerPrefs.GetString("MyUserName"));
         Login(name, g);
         Assert.True(g.Shown("PasswordLogin"));
     }

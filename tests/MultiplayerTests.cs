@@ -36,6 +36,10 @@ public class MultiplayerTests
     [Fact]
     public void MakeRoomCreatesOrGivesTheButtonBack()
     {
+        // Not yet connected, the press only connects and leaves the button to press again.
+        var first = new Game();
+        first.Get<UILabel>("NewRoomName").text = "mine";
+        Assert.True(first.Do("call \"UI Root\" MakeRoom").Get<UIButton>("MakeRoomButton").isEnabled);
         var g = LoggedIn().Do("as bob create taken", "call \"UI Root\" MakeRoom");
         Assert.True(g.Get<UIButton>("MakeRoomButton").isEnabled);
         Assert.Null(PhotonNetwork.room);
@@ -122,9 +126,11 @@ public class MultiplayerTests
     [Fact]
     public void LoseAndWinInAMatch()
     {
-        var g = Game.Match("zed").Do("call maintower(Clone) DoDamage 100");
+        var g = Game.Match("zed").Do("call maintower(Clone) DoDamage 100", "wait 0.1");
         Assert.True(g.Shown("WinLoseWindow") && !g.Shown("Stars"));
-        g = Game.Match("zed").Do("as carol rpc InRoomChat UserLost");
+        Assert.Single(g.Log.ToString().Split('\n'), line => line.EndsWith("Lost!!!"));
+        // Another player of the same name lost.
+        g = Game.Match("zed").Do("as zed join arena", "as zed rpc InRoomChat UserLost");
         Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
         g.Do("wait 7.1");
         Assert.True(Engine.LoadedScene == "title" && !PhotonNetwork.inRoom);
