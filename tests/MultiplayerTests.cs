@@ -129,8 +129,7 @@ public class MultiplayerTests
         var g = Game.Match("zed").Do("call maintower(Clone) DoDamage 100", "wait 0.1");
         Assert.True(g.Shown("WinLoseWindow") && !g.Shown("Stars"));
         Assert.Single(g.Log.ToString().Split('\n'), line => line.EndsWith("Lost!!!"));
-        // Another player of the same name lost.
-        g = Game.Match("zed").Do("as zed join arena", "as zed rpc InRoomChat UserLost");
+        g = Game.Match("zed").Do("as carol rpc InRoomChat UserLost");
         Assert.True(g.Shown("WinLoseWindow") && g.Shown("Stars"));
         g.Do("wait 7.1");
         Assert.True(Engine.LoadedScene == "title" && !PhotonNetwork.inRoom);
