@@ -106,8 +106,8 @@ public class MasterGUI : MonoBehaviour {
     private string leveldebug = string.Empty;
 
     /// <summary>
-    /// Last structure spawned by ConfirmPlacement. Shoot reads its x position, so it stays null
-    /// until something has been placed in this session.
+    /// Last structure spawned by ConfirmPlacement. It stays null until something has been placed
+    /// in this session.
     /// </summary>
     private GameObject go;
 
@@ -118,10 +118,10 @@ public class MasterGUI : MonoBehaviour {
     /// 1. Reordering those children swaps the texts.
     /// </summary>
     public void ChangeObjectText(string title, string description){
-        GameObject Title_ = GameObjectText.transform.GetChild (0).gameObject;
-        GameObject Desc_ = GameObjectText.transform.GetChild (1).gameObject;
-        Title_.GetComponent<UILabel> ().text = title;
-        Desc_.GetComponent<UILabel> ().text = description;
+        GameObject Title = GameObjectText.transform.GetChild (0).gameObject;
+        GameObject Desc = GameObjectText.transform.GetChild (1).gameObject;
+        Title.GetComponent<UILabel> ().text = title;
+        Desc.GetComponent<UILabel> ().text = description;
         NGUITools.SetActive (GameObjectText, true);
     }
 
@@ -253,8 +253,6 @@ public class MasterGUI : MonoBehaviour {
             // The saved level picks which computer opponent component gets added to this object.
             // Levels outside 1 to 5 add no opponent at all.
             var loadlevel = PlayerPrefs.GetInt("Level");
-            // The name is built but never read.
-            var aiingameobject = "AI" + loadlevel;
 
             if (loadlevel == 1)
             {
@@ -760,9 +758,6 @@ public class MasterGUI : MonoBehaviour {
 
             SelectedGameObject.GetComponent<Cannon>().Shoot();
             var CPUTime = Time.timeSinceLevelLoad;
-            // go is null until something is placed, or once it is destroyed. The computed width
-            // is not used.
-            var width = go == null ? 0 : go.transform.position.x - MyCapitalTower.transform.position.x;
 
             string ammotype = GameObject.Find("SelectedAmmo").GetComponent<ChangeAmmo>().BulletName;
 
