@@ -74,12 +74,10 @@ public class PointerPlace : MonoBehaviour {
 			//logic for colliding into ground and check if place
 			//case Ground
 			if (hit.collider.gameObject.name == "GroundPeice") {
-				PlacementCloud.gameObject.SetActive(true);
+				PlacementCloud.SetActive(true);
 				PlacementCloud.transform.position = new Vector3(hit.point.x , hit.point.y , 0);
 				
-				float IncreaseY = this.IncreaseY;
-				Vector3 GhostLocation = new Vector3 (hit.point.x, hit.point.y + IncreaseY, 0); 
-				CurrentGhostLocation = GhostLocation; 
+				CurrentGhostLocation = new Vector3 (hit.point.x, hit.point.y + IncreaseY, 0); 
 				GhostObject.transform.position = CurrentGhostLocation;
 				Camera.main.transform.FindChild("PlacementExact").gameObject.GetComponent<PointerPlace>().GhostObject.SetActive(true);
 				NGUITools.SetActive(PlacementIconArea , true);
@@ -177,12 +175,10 @@ public class PointerPlace : MonoBehaviour {
 
 
 				if (CanReallyPlace){
-					PlacementCloud.gameObject.SetActive(true);
+					PlacementCloud.SetActive(true);
 					PlacementCloud.transform.position = new Vector3(hit.point.x , hit.point.y , 0);
 					
-					float IncreaseY = this.IncreaseY;
-					Vector3 GhostLocation = new Vector3 (hit.point.x, hit.point.y + IncreaseY, 0); 
-					CurrentGhostLocation = GhostLocation; 
+					CurrentGhostLocation = new Vector3 (hit.point.x, hit.point.y + IncreaseY, 0); 
 					GhostObject.transform.position = CurrentGhostLocation;
 					Camera.main.transform.FindChild("PlacementExact").gameObject.GetComponent<PointerPlace>().GhostObject.SetActive(true);
 					DisableParticles();
@@ -191,9 +187,8 @@ public class PointerPlace : MonoBehaviour {
 				}else {
 					DisableParticles();
 					PlacementCloud.GetComponent<ParticleSystem>().startColor = Color.red;
-					PlacementCloud.gameObject.SetActive(true);
+					PlacementCloud.SetActive(true);
 					PlacementCloud.transform.position = new Vector3(hit.point.x , hit.point.y , 0);
-					string bingo = hit.transform.name;
 
 					Camera.main.transform.FindChild("PlacementExact").gameObject.GetComponent<PointerPlace>().GhostObject.SetActive(false);
 					NGUITools.SetActive(PlacementIconArea , false);
