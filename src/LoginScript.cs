@@ -60,14 +60,13 @@ public class LoginScript : MonoBehaviour {
         WWW www = new WWW(url, wwwform);
         StartCoroutine(DoVersionCheckAjax(www));
     }
-    private IEnumerator DoVersionCheckAjax(WWW wwwform)
+    private IEnumerator DoVersionCheckAjax(WWW www)
     {
-        yield return wwwform;
-        if (wwwform.error == null)
+        yield return www;
+        if (www.error == null)
         {
-            Debug.Log("WWW version GOOD!: " + wwwform.data);
-            string var = wwwform.data;
-            if (var != GetComponent<SplashGUI>().Version)
+            Debug.Log("WWW version GOOD!: " + www.data);
+            if (www.data != GetComponent<SplashGUI>().Version)
             {
                 NGUITools.SetActive(NewVersionAlert, true);
             }
@@ -80,7 +79,6 @@ public class LoginScript : MonoBehaviour {
 
     public void DoUsernameLogin(string username)
     {
-        string deviceID = SystemInfo.deviceUniqueIdentifier;
         Debug.Log("working register or login");
         string phpaddress = "https://www.game-login.example/NEW-LOGIN-CHECK.php";
         WWWForm wwwform = new WWWForm();
@@ -88,14 +86,13 @@ public class LoginScript : MonoBehaviour {
         WWW www = new WWW(phpaddress, wwwform);
         StartCoroutine(DoUsernameLoginAJAX(www));
     }
-    private IEnumerator DoUsernameLoginAJAX(WWW wwwform)
+    private IEnumerator DoUsernameLoginAJAX(WWW www)
     {
-        yield return wwwform;
-        if (wwwform.error == null)
+        yield return www;
+        if (www.error == null)
         {
-            Debug.Log("WWW GOOD!: " + wwwform.data);
-            string var = wwwform.data;
-            if (var == "1")
+            Debug.Log("WWW GOOD!: " + www.data);
+            if (www.data == "1")
             {
                 PlayerPrefs.SetString("MyUserName", LogUsername.text);
                 PlayerPrefs.SetFloat("MyMoney", 0);
@@ -136,7 +133,6 @@ public class LoginScript : MonoBehaviour {
     }
     public void DoPasswordUsernameLogin(string username, string password)
     {
-        string deviceID = SystemInfo.deviceUniqueIdentifier;
         Debug.Log("working register or login " + username);
         string phpaddress = "https://www.game-login.example/NEW-LOGIN.php";
         WWWForm wwwform = new WWWForm();
@@ -145,18 +141,14 @@ public class LoginScript : MonoBehaviour {
         WWW www = new WWW(phpaddress, wwwform);
         StartCoroutine(DoPasswordUsernameLoginAJAX(www));
     }
-    private IEnumerator DoPasswordUsernameLoginAJAX(WWW wwwform)
+    private IEnumerator DoPasswordUsernameLoginAJAX(WWW www)
     {
-        yield return wwwform;
-        if (wwwform.error == null)
+        yield return www;
+        if (www.error == null)
         {
-            Debug.Log("WWW GOOD!: " + wwwform.data);
-            string var = wwwform.data;
-            JSONNode jsonNode = JSON.Parse(wwwform.data);
+            Debug.Log("WWW GOOD!: " + www.data);
+            JSONNode jsonNode = JSON.Parse(www.data);
             float Status = jsonNode["status"].AsFloat;
-            string Username = jsonNode["username"].Value;
-            float Multiplayer = jsonNode["multiplayer"].AsFloat;
-            string Serial = jsonNode["serial"].Value;
             string Color = jsonNode["color"].Value;
             float Money = jsonNode["balance"].AsFloat;
             float PlayTime = jsonNode["playtime"].AsFloat;
@@ -204,7 +196,6 @@ public class LoginScript : MonoBehaviour {
     public void DoSetPassword(string username, string password)
     {
 
-        string deviceID = SystemInfo.deviceUniqueIdentifier;
         Debug.Log("working register or login");
         string phpaddress = "https://www.game-login.example/NEW-SET-PASSWORD.php";
         WWWForm wwwform = new WWWForm();
@@ -213,14 +204,13 @@ public class LoginScript : MonoBehaviour {
         WWW www = new WWW(phpaddress, wwwform);
         StartCoroutine(DoSetPasswordAJAX(www));
     }
-    private IEnumerator DoSetPasswordAJAX(WWW wwwform)
+    private IEnumerator DoSetPasswordAJAX(WWW www)
     {
-        yield return wwwform;
-        if (wwwform.error == null)
+        yield return www;
+        if (www.error == null)
         {
-            Debug.Log("WWWpass GOOD!: " + wwwform.data);
-            string var = wwwform.data;
-            if (var == "1")
+            Debug.Log("WWWpass GOOD!: " + www.data);
+            if (www.data == "1")
             {
                 Debug.Log("user set a password!!!");
                 NGUITools.SetActive(LogErrorMess, false);
@@ -256,17 +246,15 @@ public class LoginScript : MonoBehaviour {
         StartCoroutine(DoFBLogRegWWW(www));
     }
 
-    private IEnumerator DoFBLogRegWWW(WWW wwwfbform)
+    private IEnumerator DoFBLogRegWWW(WWW www)
     {
-        yield return wwwfbform;
-        if (wwwfbform.error == null)
+        yield return www;
+        if (www.error == null)
         {
-            Debug.Log("WWW GOOD!: " + wwwfbform.data);
-            JSONNode jsonNode = JSON.Parse(wwwfbform.data);
+            Debug.Log("WWW GOOD!: " + www.data);
+            JSONNode jsonNode = JSON.Parse(www.data);
             float Status = jsonNode["status"].AsFloat;
             string Username = jsonNode["username"].Value;
-            float Multiplayer = jsonNode["multiplayer"].AsFloat;
-            string Serial = jsonNode["serial"].Value;
             string Color = jsonNode["color"].Value;
             float Money = jsonNode["balance"].AsFloat;
             float PlayTime = jsonNode["playtime"].AsFloat;

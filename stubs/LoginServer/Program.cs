@@ -89,7 +89,7 @@ public class LoginServer
         if (user == null) return JsonSerializer.Serialize(new Dictionary<string, object> { { "status", 0 } });
         return JsonSerializer.Serialize(new Dictionary<string, object>
         {
-            { "status", 1 }, { "username", user.username }, { "multiplayer", 0 }, { "serial", user.username.GetHashCode().ToString("x8") },
+            { "status", 1 }, { "username", user.username },
             { "color", "000000" }, { "balance", 0 }, { "playtime", 0 }, { "trophy", user.trophy },
         });
     }
