@@ -41,8 +41,8 @@ public class PowerBars : MonoBehaviour {
 		MyMoneyLabel.GetComponent<UILabel>().text = "0";
 		NGUITools.SetActive(WinLoseWindow , false);
 
-		int x = PlayerPrefs.GetInt("Coins");
-		TotalCoinsTab.transform.GetChild(0).GetComponent<UILabel>().text = ""+x;
+		int Coins = PlayerPrefs.GetInt("Coins");
+		TotalCoinsTab.transform.GetChild(0).GetComponent<UILabel>().text = ""+Coins;
 
 		InvokeRepeating("CheckIfWon" , 10.0f , 3f );
 	}
@@ -120,10 +120,10 @@ public class PowerBars : MonoBehaviour {
 		Desc.text = Localization.Get("FailedDesc") ;
 
 
-		int x = PlayerPrefs.GetInt("Level");
+		int SavedLevel = PlayerPrefs.GetInt("Level");
 		NGUITools.SetActive(NewCoinsTab , false) ; 
 		NGUITools.SetActive(TotalCoinsTab , false);
-		if (x > CurrentLevel){
+		if (SavedLevel > CurrentLevel){
 			
 		}else {
 			PlayerPrefs.SetInt("Level" , CurrentLevel);
@@ -131,7 +131,7 @@ public class PowerBars : MonoBehaviour {
 
 
 
-		Analytics.CustomEvent("playerLost" ,  new Dictionary<string , object>(){{ "user" , PlayerPrefs.GetString("MyUserName")}, { "level" , x}}); 
+		Analytics.CustomEvent("playerLost" ,  new Dictionary<string , object>(){{ "user" , PlayerPrefs.GetString("MyUserName")}, { "level" , SavedLevel}}); 
 
 		StartCoroutine(BackToLevels());
 
@@ -249,16 +249,16 @@ public class PowerBars : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		float xSize = ( CurrentHealth*.01f* TotalHeathWidth) - 14 ;
+		float HealthWidth = ( CurrentHealth*.01f* TotalHeathWidth) - 14 ;
 		MyMoney = PlayerPrefs.GetInt("Money");
 
 
-		float OldCurrentPower = Mathf.Clamp (CurrentPower, 0, TotalPowerBarWidth-14 );
+		float PowerWidth = Mathf.Clamp (CurrentPower, 0, TotalPowerBarWidth-14 );
 
 
-		CurrentPowerBar.GetComponent<UI2DSprite> ().width =  (int) OldCurrentPower ;
+		CurrentPowerBar.GetComponent<UI2DSprite> ().width =  (int) PowerWidth ;
 
-		CurrentHealthBar.GetComponent<UI2DSprite>().width = (int)  xSize  ; // the 14 is the off set to not show the sprites top corners. 
+		CurrentHealthBar.GetComponent<UI2DSprite>().width = (int)  HealthWidth  ; // the 14 is the off set to not show the sprites top corners. 
 		MyMoneyLabel.GetComponent<UILabel>().text = "" + MyMoney;
 
 
