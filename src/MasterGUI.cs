@@ -763,7 +763,7 @@ public class MasterGUI : MonoBehaviour {
 
 			// Appends one timed line per shot to a running script text in the same form the AI
 			// scripts use. The log grows for the whole match.
-			leveldebug += "else if (RealTime == " + (int)CPUTime + ") { ShootCannon(" + SelectedGameObject.gameObject.name + ", " + "\"" + ammotype + "\"" + "); } \n";
+			leveldebug += "else if (RealTime == " + (int)CPUTime + ") { ShootCannon(" + SelectedGameObject.name + ", " + "\"" + ammotype + "\"" + "); } \n";
 			Debug.Log (leveldebug);
         }
 	}

@@ -67,7 +67,6 @@ public class RoomChat : Photon.MonoBehaviour {
 	[PunRPC]
 	public void GlobalChat (string newLine, PhotonMessageInfo mi)
 	{
-		string name = PhotonNetwork.playerName;
 		messages.Add (newLine + " \n");
 		
 		UpdateChat();

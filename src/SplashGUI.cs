@@ -57,8 +57,8 @@ public class SplashGUI : MonoBehaviour {
 
 			// The demo planes are moved by this script's Update instead, so their own Airplane
 			// components are removed.
-			Destroy(AirPlane.gameObject.GetComponent<Airplane>());
-			Destroy(AirPlaneTwo.gameObject.GetComponent<Airplane>());
+			Destroy(AirPlane.GetComponent<Airplane>());
+			Destroy(AirPlaneTwo.GetComponent<Airplane>());
 			PlayerPrefs.SetInt("Multiplayer",0);
 
 			// The ping runs over several frames; thereIsConnection stays false until it finishes.
@@ -183,14 +183,13 @@ public class SplashGUI : MonoBehaviour {
 			int AmountRoomsHere = 0;
 				totalroomamount = PhotonNetwork.countOfRooms;
 			RoomInfo[] roomsList = PhotonNetwork.GetRoomList();
-			foreach(RoomInfo Roomname in roomsList)
+			foreach(RoomInfo Room in roomsList)
 			{
 				// Each row is built from the loaded RoomObject resource, with the room's name and
 				// player count, then added as a child of the grid.
-				Object Blockobject = Resources.Load("RoomObject");
-				GameObject RoomBlock = Blockobject as GameObject;
-				RoomBlock.GetComponent<RoomObject>().RoomName = Roomname.name;
-				RoomBlock.GetComponent<RoomObject>().AmountUsers = Roomname.playerCount;
+				GameObject RoomBlock = Resources.Load("RoomObject") as GameObject;
+				RoomBlock.GetComponent<RoomObject>().RoomName = Room.name;
+				RoomBlock.GetComponent<RoomObject>().AmountUsers = Room.playerCount;
 				RoomBlock.GetComponent<RoomObject>().Change();
 				NGUITools.AddChild(OpenGamesGRID, RoomBlock);
 				AmountRoomsHere++;
@@ -720,19 +719,14 @@ public class SplashGUI : MonoBehaviour {
 			{
 			NGUITools.Destroy(BlocksOnNow[i]);
 			}
-			int AmountRoom = 0;
-			string LastPlayer = string.Empty;
 			inroomamount = PhotonNetwork.room.playerCount;
 			foreach(PhotonPlayer RoomPlayer in PhotonNetwork.playerList)
 			{
-				AmountRoom++;
 				string playerNickName = RoomPlayer.name;
 				Debug.Log("Player Joined: " + playerNickName);
-				Object Roomobject = Resources.Load("UserBlock");
-				GameObject RoomObjectBlock = Roomobject as GameObject;
-				RoomObjectBlock.GetComponentInChildren<UILabel>().text = playerNickName;
-				NGUITools.AddChild(UsersInRoomGRID, RoomObjectBlock);
-				LastPlayer = playerNickName;
+				GameObject UserBlock = Resources.Load("UserBlock") as GameObject;
+				UserBlock.GetComponentInChildren<UILabel>().text = playerNickName;
+				NGUITools.AddChild(UsersInRoomGRID, UserBlock);
 			}
 			}
 			UsersInRoomGRID.GetComponent<UIGrid>().repositionNow = true;
