@@ -11,7 +11,7 @@ public class TriBomb : MonoBehaviour
     //Just some action effect
     public AudioClip ExplosionSound;
     public float DelaySeconds;
-    private float DoTime;
+    private float SplitTime;
     private bool IsMultiplayer;
     private GameObject bullet1;
     private GameObject bullet2;
@@ -22,7 +22,7 @@ public class TriBomb : MonoBehaviour
     {
         // The split time is fixed at spawn, so a later change to DelaySeconds has no effect on
         // this bomb.
-        DoTime = Time.time + DelaySeconds;
+        SplitTime = Time.time + DelaySeconds;
         if (PlayerPrefs.GetInt("Multiplayer") == 1)
         {
             IsMultiplayer = true;
@@ -33,7 +33,7 @@ public class TriBomb : MonoBehaviour
     void Update()
     {
         // HasExploded stops a second split in the same frame before Destroy takes effect.
-        if (Time.time > DoTime && !HasExploded)
+        if (Time.time > SplitTime && !HasExploded)
         {
             // In multiplayer the pieces are created over the network so every client sees them.
             // SmoothSyncMovement keeps their motion in sync.
